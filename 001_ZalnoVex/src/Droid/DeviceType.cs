@@ -1,0 +1,11 @@
+namespace ZalnoVex.Droid
+{
+    /// <summary>
+    /// Coarse device class with only two values: phone or tablet.
+    /// </summary>
+    public enum DeviceType
+    {
+        Phone,
+        Tablet
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZalnoVex.ViewModels
+{
+    /// <summary>
+    /// Holds no state of its own beyond BaseViewModel.
+    /// </summary>
+    public class MemoryViewModel : BaseViewModel
+    {
+        public MemoryViewModel()
+        { }
+    }
+}
