@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZalnoVex.Helpers;
-using ZalnoVex.Services;
 using ZalnoVex.ViewModels;
 using SnackbarDuration = Plugin.Snackbar.Service.SnackbarDuration;
 

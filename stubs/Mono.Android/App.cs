@@ -1,7 +1,8 @@
-// Stand-in for Android's application model: Context, Application, Activity with its lifecycle, and
-// the Activity attribute read by the device when it launches an app.
+// Stand-in for Android's application model: Context with its services, Application, Activity with its
+// lifecycle and permission requests, and the Activity attribute read by the device.
 using System;
 using Android.Content.Res;
+using Android.Content;
 using Android.OS;
 
 namespace Android.Content
@@ -12,6 +13,38 @@ namespace Android.Content
 
         public virtual Context ApplicationContext => App.Application.Context;
 
+        public AssetManager Assets { get; } = new AssetManager();
+
+        public string PackageName => Device.Manifest.Package;
+
+        public PM.PackageManager PackageManager { get; } = new PM.PackageManager();
+
+        public const string ConnectivityService = "connectivity";
+
+        public Java.Lang.Object GetSystemService(string name)
+        {
+            return name == ConnectivityService ? new Net.ConnectivityManager() : null;
+        }
+
+        public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode)
+        {
+            return new SharedPreferences(name);
+        }
+
+        public PM.Permission CheckSelfPermission(string permission)
+        {
+            return Device.IsGranted(permission) ? PM.Permission.Granted : PM.Permission.Denied;
+        }
+
+        /// <summary>
+        /// An ActionView intent opens the address in the device's browser.
+        /// </summary>
+        public virtual void StartActivity(Intent intent)
+        {
+            if (intent.Action == Intent.ActionView)
+                Device.OpenBrowser(intent.Data.ToString());
+        }
+
         /// <summary>
         /// Creates the activity and runs its lifecycle, as the device does for an explicit intent.
         /// </summary>
@@ -19,14 +52,6 @@ namespace Android.Content
         {
             Device.StartActivity(this as App.Activity, type);
         }
-    }
-}
-
-namespace Android.Content.Res
-{
-    public class Resources : Java.Lang.Object
-    {
-        public Util.DisplayMetrics DisplayMetrics { get; } = new Util.DisplayMetrics();
     }
 }
 
@@ -131,6 +156,18 @@ namespace Android.App
             content.AddView(view);
         }
 
+        /// <summary>
+        /// Shows the device's permission dialog; the answer comes back in OnRequestPermissionsResult.
+        /// </summary>
+        public void RequestPermissions(string[] permissions, int requestCode)
+        {
+            Device.RequestPermissions(this, permissions, requestCode);
+        }
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Content.PM.Permission[] grantResults)
+        {
+        }
+
         public void RunOnUiThread(Action action)
         {
             if (Looper.MainLooper.IsCurrentThread)
@@ -150,6 +187,11 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
     {
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string Theme { get; set; }
+        public Content.PM.ScreenOrientation ScreenOrientation { get; set; }
+        public Content.PM.ConfigChanges ConfigurationChanges { get; set; }
         public bool MainLauncher { get; set; }
         public bool NoHistory { get; set; }
     }

@@ -13,6 +13,7 @@ namespace Android.OS
         private readonly BlockingCollection<Action> _queue = new BlockingCollection<Action>();
         private readonly Stopwatch _sinceLastWork = Stopwatch.StartNew();
         private int _busy;
+        private int _operations;
 
         private Looper()
         {
@@ -45,6 +46,11 @@ namespace Android.OS
                 return Volatile.Read(ref _busy) == 0 && _sinceLastWork.Elapsed >= quiet;
             }
         }
+
+        /// <summary>
+        /// Async void methods started on the main thread that have not finished yet.
+        /// </summary>
+        public int PendingOperations => Volatile.Read(ref _operations);
 
         private void Loop()
         {
@@ -97,6 +103,16 @@ namespace Android.OS
                     });
                     done.Wait();
                 }
+            }
+
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref _looper._operations);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref _looper._operations);
             }
 
             public override SynchronizationContext CreateCopy()

@@ -23,8 +23,38 @@ namespace Android.Views
     {
         NoGravity = 0,
         CenterHorizontal = 1,
+        Start = 8388611,
         CenterVertical = 16,
         Center = 17
+    }
+
+    public enum TextAlignment
+    {
+        Inherit = 0,
+        ViewStart = 5
+    }
+
+    public enum MotionEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Move = 2,
+        Cancel = 3
+    }
+
+    public sealed class MotionEvent : Java.Lang.Object
+    {
+        private MotionEvent(MotionEventActions action)
+        {
+            Action = action;
+        }
+
+        public MotionEventActions Action { get; }
+
+        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
+        {
+            return new MotionEvent(action);
+        }
     }
 
     /// <summary>
@@ -107,6 +137,18 @@ namespace Android.Views
 
         public event EventHandler Click;
 
+        public event EventHandler<TouchEventArgs> Touch;
+
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        public bool IsFocused { get; private set; }
+
+        public Content.Res.Resources Resources => Context?.Resources ?? Device.Resources;
+
+        public TextAlignment TextAlignment { get; set; }
+
+        public int MinimumHeight { get; private set; }
+
         public Context Context { get; }
 
         public int Id { get; set; }
@@ -170,6 +212,60 @@ namespace Android.Views
                 return false;
             Click(this, EventArgs.Empty);
             return true;
+        }
+
+        /// <summary>
+        /// A touch on the screen: the Touch handlers get it first, else the listener.
+        /// </summary>
+        public bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return _touchListener?.OnTouch(this, e) ?? false;
+        }
+
+        private IOnTouchListener _touchListener;
+
+        public virtual void SetOnTouchListener(IOnTouchListener l)
+        {
+            _touchListener = l;
+        }
+
+        public bool RequestFocus()
+        {
+            if (!IsFocused)
+            {
+                IsFocused = true;
+                FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+            }
+            return true;
+        }
+
+        public void ClearFocus()
+        {
+            if (IsFocused)
+            {
+                IsFocused = false;
+                FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+            }
+        }
+
+        /// <summary>
+        /// Resource 0 clears the background.
+        /// </summary>
+        public void SetBackgroundResource(int resid)
+        {
+            Background = resid == 0 ? null : Resources.GetDrawable(resid);
+        }
+
+        public void SetMinimumHeight(int minHeight)
+        {
+            MinimumHeight = minHeight;
         }
 
         /// <summary>
@@ -243,6 +339,34 @@ namespace Android.Views
         internal virtual int MeasureContent(int width, int height)
         {
             return 0;
+        }
+
+        public interface IOnTouchListener
+        {
+            bool OnTouch(View v, MotionEvent e);
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public MotionEvent Event { get; }
+        }
+
+        public class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus)
+            {
+                HasFocus = hasFocus;
+            }
+
+            public bool HasFocus { get; }
         }
 
         public class ViewAttachedToWindowEventArgs : EventArgs

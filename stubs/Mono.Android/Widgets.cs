@@ -1,5 +1,5 @@
-// Stand-in for Android's widgets: the layouts and text views that the app and the snackbar plugin
-// build, measured by the stand-in layout pass.
+// Stand-in for Android's widgets (layouts, text views, edit texts, image and search views, measured by
+// the stand-in layout pass) and for the AndroidX activity and fragment classes that the app uses.
 using System;
 using Android.Content;
 using Android.Content.Res;
@@ -167,6 +167,17 @@ namespace Android.Widget
 
         public int MaxWidth { get; private set; } = int.MaxValue;
 
+        public Graphics.Typeface Typeface { get; private set; }
+
+        public GravityFlags Gravity { get; set; } = GravityFlags.Start;
+
+        public Text.InputTypes InputType { get; set; }
+
+        public void SetTypeface(Graphics.Typeface tf, Graphics.TypefaceStyle style)
+        {
+            Typeface = tf;
+        }
+
         public void SetTextSize(ComplexUnitType unit, float size)
         {
             _textSizeInPixels = TypedValue.ApplyDimension(unit, size, (Context?.Resources ?? Device.Resources).DisplayMetrics);
@@ -205,6 +216,99 @@ namespace Android.Widget
     {
         public Button(Context context) : base(context)
         {
+        }
+    }
+}
+
+namespace Android.Widget
+{
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context)
+        {
+        }
+
+        public int SelectionStart { get; private set; }
+
+        public void SetSelection(int index)
+        {
+            if (index < 0 || index > Text.Length)
+                throw new IndexOutOfRangeException("setSelection " + index + " out of bounds");
+            SelectionStart = index;
+        }
+    }
+
+    public class ImageView : View
+    {
+        public ImageView(Context context) : base(context)
+        {
+        }
+
+        public Graphics.Color? ColorFilter { get; private set; }
+
+        public void SetColorFilter(Graphics.Color color, Graphics.PorterDuff.Mode mode)
+        {
+            ColorFilter = color;
+        }
+    }
+
+    /// <summary>
+    /// A search field built as on Android: the magnifier icon, then the plate holding the query text,
+    /// each with its framework id.
+    /// </summary>
+    public class SearchView : LinearLayout
+    {
+        public SearchView(Context context) : base(context)
+        {
+            AddView(new ImageView(context) { Id = Content.Res.Resources.FrameworkIds["android:id/search_mag_icon"] });
+            var plate = new LinearLayout(context) { Id = Content.Res.Resources.FrameworkIds["android:id/search_plate"] };
+            plate.AddView(new EditText(context) { Id = Content.Res.Resources.FrameworkIds["android:id/search_src_text"] });
+            AddView(plate);
+        }
+
+        public void SetInputType(Text.InputTypes type)
+        {
+            ((EditText)FindViewById(Content.Res.Resources.FrameworkIds["android:id/search_src_text"])).InputType = type;
+        }
+    }
+}
+
+namespace Android.Text
+{
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        TextFlagCapSentences = 16384,
+        TextFlagNoSuggestions = 524288
+    }
+}
+
+namespace AndroidX.AppCompat.App
+{
+    public class AppCompatActivity : Android.App.Activity
+    {
+    }
+}
+
+namespace AndroidX.Fragment.App
+{
+    public class FragmentManager : Java.Lang.Object
+    {
+    }
+
+    /// <summary>
+    /// A change of the shown fragment, with the animations that play for it and for its reversal.
+    /// </summary>
+    public class FragmentTransaction : Java.Lang.Object
+    {
+        public int[] CustomAnimations { get; private set; }
+
+        public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit)
+        {
+            CustomAnimations = new[] { enter, exit, popEnter, popExit };
+            return this;
         }
     }
 }

@@ -1,6 +1,6 @@
 using Android.Content;
 using ZalnoVex.Droid;
-using ZalnoVex.Shared.General.CustomRenderers;
+using ZalnoVex;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

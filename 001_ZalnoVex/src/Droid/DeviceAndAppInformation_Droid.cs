@@ -1,7 +1,5 @@
 using Xamarin.Forms;
 using Android.OS;
-using ZalnoVex.Interface.Native_Method;
-using ZalnoVex.Interface;
 
 [assembly: Dependency(typeof(ZalnoVex.Droid.DeviceAndAppInformation_Droid))]
 namespace ZalnoVex.Droid

@@ -8,6 +8,7 @@ using Xamarin.Forms.Platform.Android;
 using XamarinEditText = Android.Widget.EditText;
 using GlobalResource = global::Android.Resource;
 
+[assembly: ExportRenderer(typeof(Entry), typeof(ZalnoVex.Droid.EntryRegularFontCustomRenderer))]
 namespace ZalnoVex.Droid
 {
     public class EntryRegularFontCustomRenderer : EntryRenderer

@@ -4,6 +4,7 @@ using ZalnoVex.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ZalnoVex.FrontCardFrame), typeof(FrontCardFrameRenderer))]
 namespace ZalnoVex.Droid
 {
     public class FrontCardFrameRenderer : FrameRenderer

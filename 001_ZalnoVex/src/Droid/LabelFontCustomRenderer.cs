@@ -5,6 +5,9 @@ using ZalnoVex.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ZalnoVex.LabelRegularFont), typeof(LabelRegularFontCustomRenderer))]
+[assembly: ExportRenderer(typeof(ZalnoVex.LabelItalicFont), typeof(LabelItalicFontCustomRenderer))]
+[assembly: ExportRenderer(typeof(ZalnoVex.LabelBoldFont), typeof(LabelBoldFontCustomRenderer))]
 namespace ZalnoVex.Droid
 {
     /// <summary>

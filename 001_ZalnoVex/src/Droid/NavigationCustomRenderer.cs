@@ -4,6 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using FragmentManager = AndroidX.Fragment.App.FragmentManager;
 
+[assembly: ExportRenderer(typeof(NavigationPage), typeof(ZalnoVex.Droid.NavigationCustomRenderer))]
 namespace ZalnoVex.Droid
 {
     public class NavigationCustomRenderer : Xamarin.Forms.Platform.Android.AppCompat.NavigationPageRenderer

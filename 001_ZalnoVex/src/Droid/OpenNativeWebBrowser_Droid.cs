@@ -1,8 +1,6 @@
 using System;
 using Android.Content;
 using Android.Net;
-using ZalnoVex.Interface;
-using ZalnoVex.Interface.Native_Method;
 using Plugin.CurrentActivity;
 
 [assembly: Xamarin.Forms.Dependency(typeof(ZalnoVex.Droid.OpenNativeWebBrowser_Droid))]

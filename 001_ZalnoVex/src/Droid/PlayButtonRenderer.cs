@@ -6,6 +6,7 @@ using ZalnoVex.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ZalnoVex.PlayButton), typeof(PlayButtonRenderer))]
 namespace ZalnoVex.Droid
 {
     /// <summary>

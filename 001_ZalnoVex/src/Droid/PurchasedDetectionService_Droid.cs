@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Android.Content;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(ZalnoVex.Droid.PurchasedDetectionService_Droid))]
 
 namespace ZalnoVex.Droid
 {

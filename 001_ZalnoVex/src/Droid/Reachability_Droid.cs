@@ -2,8 +2,6 @@ using Android.Content;
 using Android.Net;
 using ZalnoVex.Droid;
 using Xamarin.Forms;
-using ZalnoVex.Interface.Native_Method;
-using ZalnoVex.Interface;
 using Xamarin.Forms.Platform.Android;
 
 [assembly: Dependency(typeof(Reachability_Droid))]

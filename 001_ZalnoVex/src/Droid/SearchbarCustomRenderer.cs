@@ -7,6 +7,7 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(SearchBar), typeof(ZalnoVex.Droid.SearchbarCustomRenderer))]
 namespace ZalnoVex.Droid
 {
     /// <summary>

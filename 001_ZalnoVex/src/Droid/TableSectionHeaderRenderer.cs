@@ -4,6 +4,7 @@ using Android.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportCell(typeof(TextCell), typeof(ZalnoVex.Droid.TableSectionHeaderRenderer))]
 namespace ZalnoVex.Droid
 {
     public class TableSectionHeaderRenderer : TextCellRenderer

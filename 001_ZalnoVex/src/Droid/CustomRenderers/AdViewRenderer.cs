@@ -1,5 +1,6 @@
 using Android.Gms.Ads;
 using ZalnoVex.Views.Controls;
+using AdView = ZalnoVex.Views.Controls.AdView;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

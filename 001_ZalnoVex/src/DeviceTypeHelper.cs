@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace ZalnoVex
+{
+    public static class DeviceTypeHelper
+    {
+        public static bool IsIos => Device.RuntimePlatform == Device.iOS;
+
+        public static bool IsAndroid => Device.RuntimePlatform == Device.Android;
+    }
+}
