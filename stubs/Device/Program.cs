@@ -11,8 +11,14 @@ namespace Launcher
 {
     public static class Program
     {
+        /// <summary>
+        /// The screen; what the app itself writes to the console goes to the log (standard error).
+        /// </summary>
+        private static readonly System.IO.TextWriter _screen = Console.Out;
+
         public static int Main(string[] args)
         {
+            Console.SetOut(Console.Error);
             var data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "zalnovex-device");
             for (int i = 0; i + 1 < args.Length; i++)
             {
@@ -48,11 +54,11 @@ namespace Launcher
         private static void Show(Screen screen, string command, string error = null)
         {
             Settle(screen);
-            Console.WriteLine("> " + command);
+            _screen.WriteLine("> " + command);
             if (error != null)
-                Console.WriteLine("!! " + error);
-            Console.Write(AndroidDevice.Run(screen.Render));
-            Console.Out.Flush();
+                _screen.WriteLine("!! " + error);
+            _screen.Write(AndroidDevice.Run(screen.Render));
+            _screen.Flush();
         }
 
         /// <summary>

@@ -186,8 +186,9 @@ namespace Launcher
                         touchRenderer.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
                     });
                     return;
-                case ZalnoVex.Views.Controls.AdView _:
-                    Line("[ad slot]");
+                case ZalnoVex.Views.Controls.AdView ad:
+                    var banner = (renderer?.View as ViewGroup)?.GetChildAt(0) as Android.Gms.Ads.AdView;
+                    Line("[ad slot" + (banner == null ? "" : " " + banner.AdSize.Name + " " + banner.AdUnitId + ", " + ad.HeightRequest + " dp") + "]");
                     return;
                 case TabView tabs:
                     for (int i = 0; i < tabs.TabItems.Count; i++)

@@ -55,29 +55,25 @@ namespace Xamarin.Forms
         }
 
         /// <summary>
-        /// The app's assemblies, as packed into the app: the activity's and all that it references.
+        /// The assemblies packed into the app: every one in the activity's folder.
         /// </summary>
         private static Assembly[] LoadAssemblies(Assembly root)
         {
-            var found = new Dictionary<string, Assembly>();
-            void Visit(Assembly assembly)
+            var assemblies = new List<Assembly>();
+            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(root.Location), "*.dll"))
             {
-                var name = assembly.GetName().Name;
-                if (name.StartsWith("System") || name.StartsWith("Microsoft.") || name == "netstandard" || name == "mscorlib" || !found.TryAdd(name, assembly))
-                    return;
-                foreach (var reference in assembly.GetReferencedAssemblies())
+                var name = Path.GetFileNameWithoutExtension(file);
+                if (name.StartsWith("System") || name.StartsWith("Microsoft.") || name == "netstandard" || name == "mscorlib")
+                    continue;
+                try
                 {
-                    try
-                    {
-                        Visit(Assembly.Load(reference));
-                    }
-                    catch (FileNotFoundException)
-                    {
-                    }
+                    assemblies.Add(Assembly.Load(AssemblyName.GetAssemblyName(file)));
+                }
+                catch (BadImageFormatException)
+                {
                 }
             }
-            Visit(root);
-            return found.Values.ToArray();
+            return assemblies.ToArray();
         }
 
         private class ResourcesProvider : ISystemResourcesProvider
