@@ -69,8 +69,9 @@ namespace Xamarin.Forms
                 {
                     assemblies.Add(Assembly.Load(AssemblyName.GetAssemblyName(file)));
                 }
-                catch (BadImageFormatException)
+                catch (Exception e) when (e is BadImageFormatException || e is FileNotFoundException)
                 {
+                    // Not an assembly of the app's own.
                 }
             }
             return assemblies.ToArray();
