@@ -14,10 +14,11 @@ namespace Launcher
         /// <summary>
         /// The screen; what the app itself writes to the console goes to the log (standard error).
         /// </summary>
-        private static readonly System.IO.TextWriter _screen = Console.Out;
+        private static TextWriter _screen;
 
         public static int Main(string[] args)
         {
+            _screen = Console.Out;
             Console.SetOut(Console.Error);
             var data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "zalnovex-device");
             for (int i = 0; i + 1 < args.Length; i++)
