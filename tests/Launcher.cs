@@ -17,6 +17,35 @@ namespace Tests
             return Path.Combine(Path.GetTempPath(), "zalnovex-test-" + Guid.NewGuid());
         }
 
+        /// <summary>
+        /// A first start on a fresh device: storage allowed, then the commands; the last screen.
+        /// </summary>
+        public static string Use(params string[] commands)
+        {
+            return Run(FreshData(), new[] { "answer Allow" }.Concat(commands).ToArray()).Last();
+        }
+
+        public static string[] NewSubject(string name, string from, string to)
+        {
+            return new[] { "tap Nieuw", "type 1 " + name, "pick 2 " + from, "pick 3 " + to, "tap Save" };
+        }
+
+        /// <summary>
+        /// A subject "French words" (French to Dutch) with the given words, its word list open.
+        /// </summary>
+        public static string[] FrenchWords(params string[] words)
+        {
+            var commands = NewSubject("French words", "French (France)", "Dutch (The Netherlands)").Concat(new[] { "tap 4" }).ToList();
+            for (int i = 0; i + 1 < words.Length; i += 2)
+                commands.AddRange(new[] { "tap Nieuw", "type 1 " + words[i], "type 2 " + words[i + 1], "tap Save and close" });
+            return commands.ToArray();
+        }
+
+        public static string[] With(this string[] first, params string[] then)
+        {
+            return first.Concat(then).ToArray();
+        }
+
         public static List<string> Run(string data, params string[] commands)
         {
             var start = new ProcessStartInfo("dotnet")
@@ -43,7 +72,7 @@ namespace Tests
                 }
                 if (process.ExitCode != 0)
                     throw new InvalidOperationException("The device failed: " + error.Result + output.Result);
-                return output.Result.Split("> ", StringSplitOptions.RemoveEmptyEntries).ToList();
+                return System.Text.RegularExpressions.Regex.Split(output.Result, "^> ", System.Text.RegularExpressions.RegexOptions.Multiline).Skip(1).ToList();
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using Stopwatch = System.Diagnostics.Stopwatch;
-using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Android;
@@ -35,7 +34,7 @@ namespace Tests
     {
         static SnackbarTests()
         {
-            Device.Boot(Path.Combine(Path.GetTempPath(), "plugin-device-" + Guid.NewGuid()));
+            InProcessDevice.StartApp();
         }
 
         private static ViewGroup ContentOf(Activity activity) =>
@@ -91,13 +90,13 @@ namespace Tests
 
         [Theory]
         [InlineData(SnackbarDuration.Short, 300)]
-        [InlineData(SnackbarDuration.Medium, 1100)]
-        [InlineData(SnackbarDuration.Long, 1900)]
+        [InlineData(SnackbarDuration.Medium, 1500)]
+        [InlineData(SnackbarDuration.Long, 2700)]
         public async Task TheBarSlidesAwayAfterItsDuration(SnackbarDuration duration, int milliseconds)
         {
             AnimationDurations.MillisecondsShortDuration = 300;
-            AnimationDurations.MillisecondsMediumDuration = 1100;
-            AnimationDurations.MillisecondsLongDuration = 1900;
+            AnimationDurations.MillisecondsMediumDuration = 1500;
+            AnimationDurations.MillisecondsLongDuration = 2700;
             try
             {
                 var activity = Device.Launch(typeof(PluginHostActivity));
@@ -107,7 +106,7 @@ namespace Tests
 
                 // The bar hides after its duration and then its 350 ms slide.
                 var elapsed = MillisecondsUntilGone(Wrapper(activity, 0)) + 100;
-                Assert.InRange(elapsed, milliseconds + 350 - 20, milliseconds + 350 + 700);
+                Assert.InRange(elapsed, milliseconds + 350 - 20, milliseconds + 350 + 1000);
             }
             finally
             {

@@ -82,11 +82,12 @@ namespace ZalnoVex
             {
                 GetData();
             });
-            // Removes the item from the visible collection only. The unfiltered list keeps it
-            // until the next reload.
+            // Removes the item from the visible collection and from the unfiltered list, so a later
+            // search does not bring it back.
             MessagingCenter.Subscribe<SubjectListPage, Subject>(this, "DeleteSubject", (obj, item) =>
             {
                 var subject = item;
+                _originalList.RemoveAll(s => s.Id == subject.Id);
                 for (int i = 0; i < Subjects.Count; i++)
                 {
                     // The index advances even after a removal, so of two adjacent entries with the

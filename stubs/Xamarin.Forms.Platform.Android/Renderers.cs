@@ -256,9 +256,13 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
             }
         }
 
+        /// <summary>
+        /// The pushed page is on the stack already; the one below it leaves.
+        /// </summary>
         protected virtual Task<bool> OnPushAsync(Page view, bool animated)
         {
-            return SwitchContentAsync(Element.CurrentPage, view, animated, true);
+            var stack = Element.Navigation.NavigationStack;
+            return SwitchContentAsync(stack[stack.Count - 2], view, animated, true);
         }
 
         protected virtual Task<bool> OnPopViewAsync(Page page, bool animated)
