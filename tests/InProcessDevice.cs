@@ -14,6 +14,9 @@ namespace Tests
         {
             Device.Boot(Launcher.FreshData());
             var splash = Device.LaunchApp(typeof(ZalnoVex.Droid.MainActivity).Assembly);
+            while (Device.Run(() => Device.PendingPermissionRequest) == null)
+                System.Threading.Thread.Sleep(10);
+            Device.Run(() => Device.PendingPermissionRequest.Answer(true));
             Settle();
             return splash;
         });
@@ -23,9 +26,16 @@ namespace Tests
             _ = _app.Value;
         }
 
+        /// <summary>
+        /// Waits until the main thread is quiet and its async work is done.
+        /// </summary>
         public static void Settle()
         {
-            Device.WaitUntilIdle(TimeSpan.FromMilliseconds(100), TimeSpan.FromSeconds(10));
+            do
+            {
+                Device.WaitUntilIdle(TimeSpan.FromMilliseconds(100), TimeSpan.FromSeconds(10));
+            }
+            while (Android.OS.Looper.MainLooper.PendingOperations > 0);
         }
     }
 }

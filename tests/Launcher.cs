@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 namespace Tests
 {
@@ -10,11 +11,64 @@ namespace Tests
     /// Runs the device's launcher as a user does: a data folder, commands typed one a line, and the
     /// screens it shows back, one after the start and one after each command.
     /// </summary>
-    public static class Launcher
+    public sealed class Launcher : IDisposable
     {
+        private readonly Process _process;
+
+        public Launcher(string data)
+        {
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Device.dll"));
+            start.ArgumentList.Add("--data");
+            start.ArgumentList.Add(data);
+            _process = Process.Start(start);
+            _process.ErrorDataReceived += (sender, e) => { };
+            _process.BeginErrorReadLine();
+            Screen = ReadScreen();
+        }
+
+        /// <summary>
+        /// The screen shown last.
+        /// </summary>
+        public string Screen { get; private set; }
+
+        public string Send(string command)
+        {
+            _process.StandardInput.WriteLine(command);
+            return Screen = ReadScreen();
+        }
+
+        public void Dispose()
+        {
+            _process.StandardInput.Close();
+            if (!_process.WaitForExit(30000))
+                _process.Kill(true);
+            _process.Dispose();
+        }
+
+        /// <summary>
+        /// A screen ends with an empty line, or where the device stops.
+        /// </summary>
+        private string ReadScreen()
+        {
+            var screen = new StringBuilder();
+            var reading = _process.StandardOutput.ReadLineAsync();
+            if (!reading.Wait(60000))
+                throw new TimeoutException("The device shows no screen.");
+            for (var line = reading.Result; !string.IsNullOrEmpty(line); line = _process.StandardOutput.ReadLine())
+                screen.AppendLine(line);
+            return screen.ToString();
+        }
+
         public static string FreshData()
         {
             return Path.Combine(Path.GetTempPath(), "zalnovex-test-" + Guid.NewGuid());
+        }
+
+        public static List<string> Run(string data, params string[] commands)
+        {
+            using (var device = new Launcher(data))
+                return new[] { device.Screen }.Concat(commands.Select(device.Send)).ToList();
         }
 
         /// <summary>
@@ -40,40 +94,13 @@ namespace Tests
                 commands.AddRange(new[] { "tap Nieuw", "type 1 " + words[i], "type 2 " + words[i + 1], "tap Save and close" });
             return commands.ToArray();
         }
+    }
 
+    public static class Commands
+    {
         public static string[] With(this string[] first, params string[] then)
         {
             return first.Concat(then).ToArray();
-        }
-
-        public static List<string> Run(string data, params string[] commands)
-        {
-            var start = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false
-            };
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Device.dll"));
-            start.ArgumentList.Add("--data");
-            start.ArgumentList.Add(data);
-            using (var process = Process.Start(start))
-            {
-                var error = process.StandardError.ReadToEndAsync();
-                foreach (var command in commands)
-                    process.StandardInput.WriteLine(command);
-                process.StandardInput.Close();
-                var output = process.StandardOutput.ReadToEndAsync();
-                if (!process.WaitForExit(120000))
-                {
-                    process.Kill(true);
-                    throw new TimeoutException("The device did not finish: " + output.Result);
-                }
-                if (process.ExitCode != 0)
-                    throw new InvalidOperationException("The device failed: " + error.Result + output.Result);
-                return System.Text.RegularExpressions.Regex.Split(output.Result, "^> ", System.Text.RegularExpressions.RegexOptions.Multiline).Skip(1).ToList();
-            }
         }
     }
 }

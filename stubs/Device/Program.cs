@@ -1,6 +1,6 @@
 // The stand-in device's launcher: boots the device with a data folder (kept between starts), launches
-// the app's MainLauncher activity and shows the screen as text. It then reads one command a line from
-// standard input and, once the app has settled, shows the screen again.
+// the app's MainLauncher activity and shows the screen as text, ended by an empty line. It then reads
+// one command a line from standard input and, once the app has settled, shows the screen again.
 using System;
 using System.IO;
 using System.Threading;
@@ -59,6 +59,7 @@ namespace Launcher
             if (error != null)
                 _screen.WriteLine("!! " + error);
             _screen.Write(AndroidDevice.Run(screen.Render));
+            _screen.WriteLine();
             _screen.Flush();
         }
 

@@ -124,9 +124,12 @@ namespace Launcher
             return found == null ? "nothing to do that with: " + key : null;
         }
 
+        /// <summary>
+        /// A line of the screen; the lines of a longer text are indented, so no line is empty.
+        /// </summary>
         private StringBuilder Line(string text)
         {
-            return _text.AppendLine(text);
+            return _text.AppendLine(text.Replace("\n", "\n  "));
         }
 
         private void Add(string shown, string text, Action tap = null, Action<string> type = null, Action enter = null, Action<string> pick = null, Dictionary<string, Action> menu = null)
@@ -281,7 +284,7 @@ namespace Launcher
                     if (view is AButton button)
                         Add("snackbar button " + button.Text, button.Text, tap: () => button.PerformClick());
                     else if (view is TextView text)
-                        Line("snackbar: " + text.Text.Replace("\n", "\n          "));
+                        Line("snackbar: " + text.Text);
                 }
             }
         }
