@@ -13,7 +13,7 @@ namespace Tests
 
             Assert.Contains("[1] entry Enter the word in French (France): ", screens[8]);
             Assert.Contains("Dutch (The Netherlands) *", screens[8]);
-            Assert.Contains("[1] entry Enter the word in French (France): \n", screens[11].Replace("\r", ""));
+            Assert.Contains("[1] entry Enter the word in French (France):  (focused)", screens[11]);
             Assert.Contains("== New word ==", screens[11]);
             Assert.Contains("row bonjour | goedendag", screens[14]);
             Assert.Contains("row merci | dank je", screens[14]);

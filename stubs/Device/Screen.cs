@@ -216,7 +216,7 @@ namespace Launcher
                     Add("image button " + FileOf(imageButton.Source), FileOf(imageButton.Source), tap: imageButton.SendClicked);
                     return;
                 case Entry entry:
-                    Add("entry " + entry.Placeholder + ": " + entry.Text, entry.Placeholder,
+                    Add("entry " + entry.Placeholder + ": " + entry.Text + (entry.IsFocused ? " (focused)" : ""), entry.Placeholder,
                         type: text => { entry.Focus(); entry.Text = text; }, enter: entry.SendCompleted);
                     return;
                 case SearchBar search:

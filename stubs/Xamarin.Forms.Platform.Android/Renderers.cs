@@ -47,15 +47,36 @@ namespace Xamarin.Forms.Platform.Android
 
         AView IVisualElementRenderer.View => this;
 
+        private static VisualElement _focused;
+
         public void SetElement(VisualElement element)
         {
             var oldElement = Element;
             if (oldElement != null)
+            {
                 oldElement.PropertyChanged -= OnElementPropertyChanged;
+                oldElement.FocusChangeRequested -= OnFocusChangeRequested;
+            }
             Element = (TElement)element;
             if (Element != null)
+            {
                 Element.PropertyChanged += OnElementPropertyChanged;
+                Element.FocusChangeRequested += OnFocusChangeRequested;
+            }
             OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, Element));
+        }
+
+        /// <summary>
+        /// One element has the focus at a time; focusing another takes it away.
+        /// </summary>
+        private static void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
+        {
+            var element = (VisualElement)sender;
+            if (e.Focus && _focused != null && _focused != element)
+                ((IElementController)_focused).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            _focused = e.Focus ? element : null;
+            ((IElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, e.Focus);
+            e.Result = true;
         }
 
         protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e)
