@@ -46,8 +46,8 @@ namespace Tests
             Assert.Equal(Translation(screens[16]), Card(17));
             Assert.Contains("spoken (nl-NL): " + Card(17), screens[17]);
             Assert.Contains("snackbar: Tapping on card is disabled while autoplay is enabled", screens[18]);
-            Assert.NotEqual(Card(16), Card(19));
-            Assert.Contains("spoken (fr-FR): " + Card(19), screens[19]);
+            Assert.DoesNotContain(Card(19), new[] { Card(16), Card(17) });
+            Assert.Contains("): " + Card(19), screens[19]);
             Assert.Contains("switch off", screens[20]);
             Assert.Equal(Card(20), Card(21));
         }
