@@ -271,8 +271,6 @@ namespace Android.OS
         public static class VERSION
         {
             public static string Release => "10";
-
-            public static int SdkInt => 29;
         }
     }
 }

@@ -21,8 +21,6 @@ namespace Android.Graphics
 
         public static Color Black => new Color(0, 0, 0, 255);
 
-        public static Color Transparent => new Color(0);
-
         public byte A => (byte)(_argb >> 24);
 
         public byte R => (byte)(_argb >> 16);

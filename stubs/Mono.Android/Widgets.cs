@@ -280,8 +280,7 @@ namespace Android.Text
     {
         Null = 0,
         ClassText = 1,
-        TextFlagCapSentences = 16384,
-        TextFlagNoSuggestions = 524288
+        TextFlagCapSentences = 16384
     }
 }
 
