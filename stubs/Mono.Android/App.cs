@@ -15,7 +15,7 @@ namespace Android.Content
 
         public AssetManager Assets { get; } = new AssetManager();
 
-        public string PackageName => Device.Manifest.Package;
+        public string PackageName => Device.App.Package;
 
         public PM.PackageManager PackageManager { get; } = new PM.PackageManager();
 

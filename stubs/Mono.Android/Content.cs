@@ -217,9 +217,9 @@ namespace Android.Content.PM
         /// </summary>
         public PackageInfo GetPackageInfo(string packageName, int flags)
         {
-            if (packageName != Device.Manifest.Package)
+            if (packageName != Device.App.Package)
                 throw new InvalidOperationException("Package not found: " + packageName);
-            return new PackageInfo { PackageName = packageName, VersionName = Device.Manifest.VersionName };
+            return new PackageInfo { PackageName = packageName, VersionName = Device.App.VersionName };
         }
     }
 }

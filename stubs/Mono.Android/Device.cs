@@ -23,8 +23,6 @@ namespace Android
         /// </summary>
         internal static AppPackage App { get; private set; }
 
-        internal static AppPackage Manifest => App;
-
         /// <summary>
         /// The last address that the device's browser opened.
         /// </summary>
