@@ -96,7 +96,6 @@ namespace ZalnoVex
             subject.FromLanguageISOCode = LanguageISOHelper.GetISOLanguageCodeForLanguageName(FromLanguageFull);
             subject.ToLanguageISOCode = LanguageISOHelper.GetISOLanguageCodeForLanguageName(ToLanguageFull);
 
-            await DatabaseHelper.Instance().CreateTables();
             await DatabaseHelper.Instance().SaveSubject(subject);
 
             MessagingCenter.Send(this, _subject == null ? "AddSubject" : "ChangedSubject", subject);
