@@ -35,5 +35,15 @@ namespace Tests
             Assert.Contains("permission: Allow the app", screens[3]);
             Assert.Contains("== Storage permission ==", screens[3]);
         }
+
+        [Fact]
+        public void AMistypedCommandShowsWhatWentWrongAndTheSessionGoesOn()
+        {
+            var screens = Launcher.Run(Launcher.FreshData(), "answer Allow", "tap Nieuw", "pick 2 Dutch", "pick 2 Dutch (The Netherlands)");
+
+            Assert.Matches(@"!! no item Dutch; the picker holds: .*Dutch \(The Netherlands\)", screens[3]);
+            Assert.Contains("== New subject ==", screens[3]);
+            Assert.Matches(@"\[2\] picker .*: Dutch \(The Netherlands\)", screens[4]);
+        }
     }
 }

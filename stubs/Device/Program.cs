@@ -42,7 +42,12 @@ namespace Launcher
                     break;
                 string error = null;
                 if (line.StartsWith("wait "))
-                    Thread.Sleep(int.Parse(line.Substring(5)));
+                {
+                    if (int.TryParse(line.Substring(5), out int milliseconds) && milliseconds >= 0)
+                        Thread.Sleep(milliseconds);
+                    else
+                        error = "not a number of milliseconds: " + line.Substring(5);
+                }
                 else
                     error = AndroidDevice.Run(() => screen.Execute(line));
                 Show(screen, line, error);

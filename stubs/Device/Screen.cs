@@ -84,7 +84,7 @@ namespace Launcher
                 case "enter":
                     return Find(target, t => t.Enter, out var entered) ?? Do(() => entered.Enter());
                 case "pick":
-                    return Find(target, t => t.Pick, out var picked) ?? Do(() => picked.Pick(rest));
+                    return Find(target, t => t.Pick, out var picked) ?? picked.Pick(rest);
                 case "menu":
                     if (Find(target, t => t.Menu, out var row) != null)
                         return "no row " + target;
@@ -132,7 +132,7 @@ namespace Launcher
             return _text.AppendLine(text.Replace("\n", "\n  "));
         }
 
-        private void Add(string shown, string text, Action tap = null, Action<string> type = null, Action enter = null, Action<string> pick = null, Dictionary<string, Action> menu = null)
+        private void Add(string shown, string text, Action tap = null, Action<string> type = null, Action enter = null, Func<string, string> pick = null, Dictionary<string, Action> menu = null)
         {
             var target = new Target { Number = _targets.Count + 1, Text = text ?? string.Empty, Tap = tap, Type = type, Enter = enter, Pick = pick, Menu = menu };
             _targets.Add(target);
@@ -226,8 +226,12 @@ namespace Launcher
                 case Picker picker:
                     Add("picker " + picker.Title + ": " + picker.SelectedItem, picker.Title, pick: item =>
                     {
-                        var choice = picker.ItemsSource.Cast<object>().FirstOrDefault(i => i.ToString().Equals(item, StringComparison.OrdinalIgnoreCase));
-                        picker.SelectedItem = choice ?? throw new ArgumentException("no item " + item);
+                        var items = picker.ItemsSource.Cast<object>().ToList();
+                        var choice = items.FirstOrDefault(i => i.ToString().Equals(item, StringComparison.OrdinalIgnoreCase));
+                        if (choice == null)
+                            return "no item " + item + "; the picker holds: " + string.Join(", ", items);
+                        picker.SelectedItem = choice;
+                        return null;
                     });
                     return;
                 case Switch toggle:
@@ -330,7 +334,7 @@ namespace Launcher
             public Action Tap;
             public Action<string> Type;
             public Action Enter;
-            public Action<string> Pick;
+            public Func<string, string> Pick;
             public Dictionary<string, Action> Menu;
         }
     }
