@@ -53,7 +53,13 @@ namespace Tests
                 InProcessDevice.Settle();
                 wrong += Match(a, b) ? 0 : 1;
                 Assert.Equal(string.Empty, tappedWhileWrongPairUp);
-                Assert.Equal(Match(a, b) ? texts[b] : string.Empty, cards[b].Text);
+                Assert.Equal(texts[b], cards[b].Text);
+                if (!Match(a, b))
+                {
+                    Thread.Sleep(1200);
+                    InProcessDevice.Settle();
+                    Assert.Equal(string.Empty, cards[b].Text);
+                }
             }
             Assert.Equal(new[] { "bonjour", "dank je", "goedendag", "merci" }, texts.OrderBy(t => t));
 

@@ -98,7 +98,8 @@ namespace Tests
                     foreach (var other in down.Skip(1))
                     {
                         device.Send("tap " + down[0]);
-                        if (!Regex.IsMatch(device.Send("tap " + other), @"\[" + down[0] + @"\] button \r?$", RegexOptions.Multiline))
+                        Assert.DoesNotMatch(new Regex(@"\[(" + down[0] + "|" + other + @")\] button \r?$", RegexOptions.Multiline), device.Send("tap " + other));
+                        if (!Regex.IsMatch(device.Send("wait 1500"), @"\[" + down[0] + @"\] button \r?$", RegexOptions.Multiline))
                             break;
                     }
                 }

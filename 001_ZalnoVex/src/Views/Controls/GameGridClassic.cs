@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using Xamarin.Forms;
 using ZalnoVex.Helpers;
 using ZalnoVex.Models;
@@ -62,7 +61,7 @@ namespace ZalnoVex.Views.Controls
             }
         }
 
-        async void OnCardTapped((Button Card, GridCardValue Value) tapped)
+        void OnCardTapped((Button Card, GridCardValue Value) tapped)
         {
             if (_waitingForWrongPair || !string.IsNullOrEmpty(tapped.Card.Text))
             {
@@ -93,9 +92,12 @@ namespace ZalnoVex.Views.Controls
 
             _wrongAnswers++;
             _waitingForWrongPair = true;
-            await Task.Delay(MillisecondsWrongPairShown);
-            first.Card.Text = tapped.Card.Text = string.Empty;
-            _waitingForWrongPair = false;
+            Device.StartTimer(TimeSpan.FromMilliseconds(MillisecondsWrongPairShown), () =>
+            {
+                first.Card.Text = tapped.Card.Text = string.Empty;
+                _waitingForWrongPair = false;
+                return false;
+            });
         }
     }
 }
