@@ -36,6 +36,8 @@ namespace Tests
             var names = Device.Run(() => LanguageISOHelper.GetLanguageDisplayNamesForInstalledLocales()).Result;
 
             Assert.Equal(("fr", "FR"), (locale.Language, locale.Country));
+            // No voice speaks Chinese(Simplified), so the first of the device's voices is given.
+            Assert.NotNull(Device.Run(() => LanguageISOHelper.GetLocaleForISOLanguageCode("zh-CHS")).Result);
             Assert.Equal("Another language", names[0]);
             Assert.Contains("Dutch (The Netherlands)", names);
             Assert.Equal(names.Skip(1).OrderBy(n => n, System.StringComparer.CurrentCulture), names.Skip(1));

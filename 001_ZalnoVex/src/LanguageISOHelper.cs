@@ -62,7 +62,7 @@ namespace ZalnoVex
             new Language("zh-TW", "Chinese (Taiwan)", "TWN"),
             new Language("zh-CHS", "Chinese(Simplified)", ""), // NO ISO3
             new Language("zh-CHT", "Chinese(Traditional)", ""), // NO ISO3
-            new Language("hr-HR", "Croatian (Croatia", "HRV"),
+            new Language("hr-HR", "Croatian (Croatia)", "HRV"),
             new Language("cs-CZ", "Czech (Czech Republic)", "CZE"),
             new Language("da-DK", "Danish (Denmark)", "DNK"),
             new Language("div-MV", "Dhivehi (Maldives)", "MDV"),
@@ -237,8 +237,8 @@ namespace ZalnoVex
         }
 
         /// <summary>
-        /// Deletes everything between each startTag and the next endTag, lazily, then removes the "
-        /// ()" left behind. Null or empty input is returned as is.
+        /// Deletes everything between each startTag and the next endTag, lazily, then removes the
+        /// "()" left behind with any space before it. Null or empty input is returned as is.
         /// </summary>
         static string RemoveBetween(string sourceString, string startTag, string endTag)
         {
@@ -246,12 +246,12 @@ namespace ZalnoVex
                 return sourceString;
             Regex regex = new Regex(string.Format("{0}(.*?){1}", Regex.Escape(startTag), Regex.Escape(endTag)),
                 RegexOptions.Singleline);
-            return regex.Replace(sourceString, startTag + endTag).Replace(" ()", "");
+            return regex.Replace(sourceString, startTag + endTag).Replace(" ()", "").Replace("()", "");
         }
 
         /// <summary>
-        /// "French (Canada)" gives "French": the cut ends one character before "(" to drop the
-        /// space. A name with no "(" is returned whole.
+        /// "French (Canada)" gives "French": the cut ends at "(" and the space before it is
+        /// trimmed. A name with no "(" is returned whole.
         /// </summary>
         public static string GetShortenedLanguageNameForISOLanguageCode(string languageISOCode)
         {
@@ -273,15 +273,15 @@ namespace ZalnoVex
             index = result.IndexOf("(", StringComparison.Ordinal);
             // index > 0 keeps Substring from getting -1 when "(" is the first character.
             if (index > 0)
-                return result.Substring(0, index - 1);
+                return result.Substring(0, index).TrimEnd();
             return result;
         }
 
         /// <summary>
         /// Returns the device text-to-speech locale for a code such as "fr-FR". iOS compares the
         /// locale's language with the whole code. Android with three-letter codes compares the
-        /// entry's ISO3 case-insensitively; an unknown code is compared as given. Otherwise it
-        /// compares "language-country".
+        /// locale's country with the entry's ISO3 case-insensitively; an unknown code is compared
+        /// as given. Otherwise it compares "language-country". With no match, the first locale.
         /// </summary>
         public static async Task<Locale> GetLocaleForISOLanguageCode(string languageISOCode)
         {
@@ -303,8 +303,8 @@ namespace ZalnoVex
                 if (hasISO3)
                 {
                     // ISO3 is "" for entries marked NO ISO3, so those codes only match a locale
-                    // whose language is empty.
-                    if (locale.Language.ToLower().Equals(GetISO3ForISO(languageISOCode).ToLower()))
+                    // whose country is empty.
+                    if (locale.Country.ToLower().Equals(GetISO3ForISO(languageISOCode).ToLower()))
                     {
                         return locale;
                     }
@@ -319,9 +319,7 @@ namespace ZalnoVex
                 }
             }
 
-            // A fresh enumerator's Current comes before any MoveNext, so this is not the first
-            // locale.
-            return locales.GetEnumerator().Current;
+            return locales.FirstOrDefault();
         }
 
         /// <summary>
@@ -360,7 +358,7 @@ namespace ZalnoVex
                                 {
                                     // One locale can add several names, because ISO3 values repeat
                                     // across entries, e.g. "CHE" matches three Swiss languages.
-                                    if (locale.Language.ToLower().Equals(language.ISO3.ToLower()))
+                                    if (locale.Country.ToLower().Equals(language.ISO3.ToLower()))
                                     {
                                         result.Add(language.Name);
                                     }

@@ -27,7 +27,9 @@ namespace ZalnoVex.Droid
 
             _playButton = (PlayButton)e.NewElement;
 
-            // Unsubscribed in Dispose.
+            // Removed before it is added, so a new element keeps one subscription; unsubscribed in
+            // Dispose.
+            Touch -= OnTouch;
             Touch += OnTouch;
         }
 

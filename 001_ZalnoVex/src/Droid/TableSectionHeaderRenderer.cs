@@ -22,7 +22,8 @@ namespace ZalnoVex.Droid
         protected override global::Android.Views.View GetCellCore(Cell item, global::Android.Views.View convertView, ViewGroup parent, Context context)
         {
 
-            var androidCell = base.GetCellCore(item, convertView, parent, context) as ViewGroup;
+            // A collapsed header has lost its children, so it is not reused for another header.
+            var androidCell = base.GetCellCore(item, convertView?.Visibility == ViewStates.Gone ? null : convertView, parent, context) as ViewGroup;
             if (androidCell == null)
             {
                 return null;
