@@ -158,6 +158,23 @@ namespace Tests
         }
 
         [Fact]
+        public void AHiddenBarCanBeShownAgain()
+        {
+            var activity = Device.Launch(typeof(PluginHostActivity));
+            var bar = Device.Run(() => ViewCreationService.Snackbar());
+            Device.Run(() => bar.Show());
+            Settle();
+            Device.Run(() => bar.Hide()).Wait();
+
+            Device.Run(() => bar.Show());
+            Settle();
+
+            Assert.Equal(ViewStates.Gone, Wrapper(activity, 0).Visibility);
+            Assert.Same(bar, Wrapper(activity, 1).GetChildAt(0));
+            Assert.Equal(ViewStates.Visible, Wrapper(activity, 1).Visibility);
+        }
+
+        [Fact]
         public async Task ThePositionDecidesWhereTheBarSlidesInAndOut()
         {
             var activity = Device.Launch(typeof(PluginHostActivity));

@@ -145,6 +145,8 @@ namespace Plugin.Snackbar
 
             _isShownUsingAnimation = true;
 
+            // A bar shown before still sits in its old wrapper, which it leaves for the new one.
+            _animationContainer?.RemoveView(this);
             _animationContainer = new Container(Context)
             {
                 ViewOrientation = ViewOrientation.Vertical,
@@ -232,9 +234,10 @@ namespace Plugin.Snackbar
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && Button != null)
+            if (disposing)
             {
-                Button.Click -= OnButtonClicked;
+                if (Button != null)
+                    Button.Click -= OnButtonClicked;
                 // Unsubscribes from the current CrossCurrentActivity instance, which may differ
                 // from the one stored at Show.
                 CrossCurrentActivity.Current.ActivityStateChanged -= OnActivityStateChanged;
@@ -388,24 +391,22 @@ namespace Plugin.Snackbar
             if (_currentActivity != null)
                 _currentActivity.ActivityStateChanged -= OnActivityStateChanged;
 
-            // Runs off the UI thread after a short delay, so changing visibility has to go back
-            // through RunOnUiThread.
+            // Runs off the UI thread after a short delay, so the flag, the field and the visibility
+            // are changed back on the UI thread through RunOnUiThread, where Hide and FadeAway run.
             Task.Run(async () =>
             {
                 await Task.Delay(100);
 
-                // Skips the work if Hide or FadeAway already finished during the delay.
-                if (!_isShownUsingAnimation)
-                    return;
-
-                _isShownUsingAnimation = false;
-
-                if (_currentActivity?.Activity != null)
+                _currentActivity?.Activity?.RunOnUiThread(() =>
                 {
-                    _currentActivity.Activity.RunOnUiThread(() => { _animationContainer.Visibility = ViewStates.Gone; });
-                }
+                    // Skips the work if Hide or FadeAway already finished during the delay.
+                    if (!_isShownUsingAnimation)
+                        return;
 
-                _currentActivity = null;
+                    _isShownUsingAnimation = false;
+                    _animationContainer.Visibility = ViewStates.Gone;
+                    _currentActivity = null;
+                });
             });
         }
 
