@@ -26,7 +26,7 @@ namespace ZalnoVex
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
-			AnalyticsHelper.TrackEvent("page.view", "AboutPage");
+			AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "AboutPage");
 		}
 
 		async void CheckIfFullVersionIsPurchased()

@@ -395,7 +395,7 @@ namespace ZalnoVex
             catch (Exception ex)
             {
                 // The exception is only reported; the caller still gets a usable one-item list.
-                AnalyticsHelper.TrackEvent("caughtexception", ex.ToString());
+                AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryException, ex.ToString());
                 result.Clear();
                 result.Insert(0, Languages.LastOrDefault().Name);
                 return result;

@@ -82,7 +82,7 @@ namespace ZalnoVex
                 await SnackbarService.ShowSnackbar("Something went wrong", Color.Red, Color.White, Plugin.Snackbar.SnackbarPosition.Top);
             }
 
-            AnalyticsHelper.TrackEvent("page.view", "MemoryPage");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "MemoryPage");
         }
 
         private async void OnMemoryFinished((int totalCount, int attempts, int wrongAnswers) obj)

@@ -36,7 +36,7 @@ namespace ZalnoVex
 
             _viewModel?.OnPageAppearing();
 
-            AnalyticsHelper.TrackEvent("page.view", "PurchasePage");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "PurchasePage");
         }
 
         private async void AddExtraPaddingForNotch()

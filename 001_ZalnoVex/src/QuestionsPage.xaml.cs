@@ -79,8 +79,8 @@ namespace ZalnoVex
 				// the play button.
 				if(string.IsNullOrEmpty(_fromLanguageISOCode) ||
 				   string.IsNullOrEmpty(_toLanguageISOCode) ||
-				   _fromLanguageISOCode.Equals("another") ||
-				   _toLanguageISOCode.Equals("another"))
+				   _fromLanguageISOCode.Equals(LanguageISOHelper.AnotherLanguageKey) ||
+				   _toLanguageISOCode.Equals(LanguageISOHelper.AnotherLanguageKey))
 				{
 					return true;
 				}
@@ -168,7 +168,7 @@ namespace ZalnoVex
 				MessagingCenter.Subscribe<App>(this, "OnResume", OnResumeMessageReceived);
 			}
 
-			AnalyticsHelper.TrackEvent("page.view", "QuestionsPage");
+			AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "QuestionsPage");
 		}
 
 		protected override void OnDisappearing()
@@ -450,7 +450,7 @@ namespace ZalnoVex
 			}
 			catch(Exception exception)
 			{
-				AnalyticsHelper.TrackEvent("caughtexception", exception.ToString());
+				AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryException, exception.ToString());
 			}
 		}
 

@@ -27,7 +27,7 @@ namespace ZalnoVex
 
             viewCellSubjectName.Focus();
 
-            AnalyticsHelper.TrackEvent("page.view", nameof(SubjectEditPage));
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, nameof(SubjectEditPage));
         }
 
         async void CheckIfFullVersionIsPurchased()

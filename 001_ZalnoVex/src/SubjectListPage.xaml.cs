@@ -43,7 +43,7 @@ namespace ZalnoVex
             AddExtraPaddingForNotch();
             StyleSearchBar();
 
-            AnalyticsHelper.TrackEvent("page.view", "SubjectListPage");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "SubjectListPage");
         }
 
         protected override void OnDisappearing()
@@ -91,7 +91,7 @@ namespace ZalnoVex
 
         void AddLongPressedEffect()
         {
-            if(Device.RuntimePlatform == "iOS")
+            if(Device.RuntimePlatform == Device.iOS)
             {
                 itemListView.Effects.Add(new LongPressedEffect());
             }

@@ -173,7 +173,7 @@ namespace ZalnoVex
         {
             string snackbarText = string.Empty;
 
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 snackbarText = "Swipe an item to the left to edit or delete";
             }

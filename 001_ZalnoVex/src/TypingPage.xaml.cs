@@ -42,7 +42,7 @@ namespace ZalnoVex
             base.OnAppearing();
             entryViewAnswer.Focus();
             entryViewAnswer.Entry.Completed += OnEntryCompleted;
-            AnalyticsHelper.TrackEvent("page.view", nameof(TypingPage));
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, nameof(TypingPage));
         }
 
         protected override void OnDisappearing()

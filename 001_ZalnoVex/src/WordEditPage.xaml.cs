@@ -27,7 +27,7 @@ namespace ZalnoVex
             base.OnAppearing();
             WordEditViewModel.SetEntryFocus += this.OnSetEntryFocus;
             this.viewCellOriginalWord.Focus();
-            AnalyticsHelper.TrackEvent("page.view", "WordEditPage");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "WordEditPage");
         }
         
         protected override void OnDisappearing()

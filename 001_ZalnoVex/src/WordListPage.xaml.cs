@@ -52,7 +52,7 @@ namespace ZalnoVex
             base.OnAppearing();
             _viewModel?.CheckIfWordsAreAddedWhileFavoriteTabWasOpen();
             MessagingCenter.Subscribe<WordListViewModel>(this, "DeselectWord", DeselectListener);
-            AnalyticsHelper.TrackEvent("page.view", "WordListPage");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryPageView, "WordListPage");
         }
 
         protected override void OnDisappearing()
@@ -135,7 +135,7 @@ namespace ZalnoVex
         private void TabSelectionChanged(object sender, Xamarin.CommunityToolkit.UI.Views.TabSelectionChangedEventArgs e)
         {
             _viewModel?.UpdateSelectedTabIndex(e.NewPosition);
-            AnalyticsHelper.TrackEvent("switch.tab", $"Index-{e.NewPosition}");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryTabSwitch, $"Index-{e.NewPosition}");
         }
     }
 }

@@ -271,7 +271,7 @@ namespace ZalnoVex
         /// </summary>
         private async void ReverseList()
         {
-            AnalyticsHelper.TrackEvent("action", "ReverseList");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryAction, "ReverseList");
             if (!_isReversing)
             {
                 _isReversing = true;
@@ -385,7 +385,7 @@ namespace ZalnoVex
             }
 
             // Tracked on every tap, including when the snackbar stopped navigation.
-            AnalyticsHelper.TrackEvent("start.learningmode", "Cards");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryStartLearningMode, "Cards");
 
         }
 
@@ -417,7 +417,7 @@ namespace ZalnoVex
                 }
             }
 
-            AnalyticsHelper.TrackEvent("start.learningmode", "Memory");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryStartLearningMode, "Memory");
 
         }
 
@@ -485,7 +485,7 @@ namespace ZalnoVex
             }
 
 
-            AnalyticsHelper.TrackEvent("start.learningmode", "Typing");
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryStartLearningMode, "Typing");
 
         }
 

@@ -25,10 +25,9 @@ namespace Plugin.Snackbar
     public abstract class BaseSnackbar : Container, ISnackbar
     {
         /// <summary>
-        /// Kept equal to AnimationDurations.MillisecondsForAnimation, because the service waits
-        /// that long before fading older bars.
+        /// The service waits this long before fading older bars.
         /// </summary>
-        private readonly int _animationDurationInMilliseconds = 350;
+        private readonly int _animationDurationInMilliseconds = Service.AnimationDurations.MillisecondsForAnimation;
         private Container _animationContainer;
         private ViewGroup _contentView;
         /// <summary>

@@ -47,7 +47,7 @@ namespace ZalnoVex.Droid
             {
                 // Failures are reported to analytics and swallowed, so the label keeps its
                 // previous font.
-                AnalyticsHelper.TrackEvent("caughtexception", ex.ToString());
+                AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryException, ex.ToString());
             }
         }
     }
@@ -79,7 +79,7 @@ namespace ZalnoVex.Droid
             }
             catch (Exception ex)
             {
-                AnalyticsHelper.TrackEvent("caughtexception", ex.ToString());
+                AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryException, ex.ToString());
             }
         }
     }
@@ -110,7 +110,7 @@ namespace ZalnoVex.Droid
             }
             catch (Exception ex)
             {
-                AnalyticsHelper.TrackEvent("caughtexception", ex.ToString());
+                AnalyticsHelper.TrackEvent(AnalyticsHelper.CategoryException, ex.ToString());
             }
         }
     }
