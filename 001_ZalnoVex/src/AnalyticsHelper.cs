@@ -16,12 +16,11 @@ namespace ZalnoVex
         /// </summary>
         public static void TrackEvent(string category, string action)
         {
-            string actionTrackable = action;
             Dictionary<string, string> data = new Dictionary<string, string>();
 
             data.Add("Category", category);
 
-            Analytics.TrackEvent(actionTrackable, data);
+            Analytics.TrackEvent(action, data);
             CrossGoogleAnalytics.Current.TrackEvent(category, action, null);
         }
 

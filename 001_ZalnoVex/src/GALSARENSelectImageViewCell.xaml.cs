@@ -10,7 +10,7 @@ namespace ZalnoVex
             set { _title = value;
                   _labelTitle.Text = _title;
                   if (IsRequired)
-                      _labelTitle.Text = _labelTitle.Text = _labelTitle.Text + " *";
+                      _labelTitle.Text = _labelTitle.Text + " *";
             } 
         }
 

@@ -61,8 +61,7 @@ namespace ZalnoVex
     {
         public static ImageSource GetSource(string pName)
         {
-            ImageSource imageSource = string.IsNullOrWhiteSpace(pName) ? null : (ImageSource)ImageSource.FromFile(pName);
-            return imageSource;
+            return string.IsNullOrWhiteSpace(pName) ? null : ImageSource.FromFile(pName);
         }
     }
 }

@@ -338,7 +338,6 @@ namespace ZalnoVex
                 {
                     if (!string.IsNullOrEmpty(locale.Language))
                     {
-                        string displayName = null;
                         if (DeviceTypeHelper.IsIos)
                         {
                             foreach (var language in Languages)
@@ -375,13 +374,6 @@ namespace ZalnoVex
                                 }
                             }
                         }
-
-                        if (!string.IsNullOrEmpty(displayName))
-                        {
-                            result.Add(displayName);
-                        }
-
-                        displayName = null;
                     }
                 }
 

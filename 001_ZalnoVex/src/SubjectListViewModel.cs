@@ -86,13 +86,12 @@ namespace ZalnoVex
             // search does not bring it back.
             MessagingCenter.Subscribe<SubjectListPage, Subject>(this, "DeleteSubject", (obj, item) =>
             {
-                var subject = item;
-                _originalList.RemoveAll(s => s.Id == subject.Id);
+                _originalList.RemoveAll(s => s.Id == item.Id);
                 for (int i = 0; i < Subjects.Count; i++)
                 {
                     // The index advances even after a removal, so of two adjacent entries with the
                     // same Id the second is skipped.
-                    if (Subjects[i].Id == subject.Id)
+                    if (Subjects[i].Id == item.Id)
                     {
                         Subjects.RemoveAt(i);
                     }
@@ -184,10 +183,10 @@ namespace ZalnoVex
 
             await SnackbarService.ShowSnackbar(
                 snackbarText,
-                Xamarin.Forms.Color.FromRgb(50, 168, 82),
-                Xamarin.Forms.Color.White,
-                default(Plugin.Snackbar.SnackbarPosition),
-                default(Plugin.Snackbar.Service.SnackbarDuration));
+                Color.FromRgb(50, 168, 82),
+                Color.White,
+                Plugin.Snackbar.SnackbarPosition.Top,
+                SnackbarDuration.Short);
         }
         #endregion
     }

@@ -6,7 +6,7 @@ namespace ZalnoVex
     using ZalnoVex.Views.Controls;
     
     
-    public partial class WordEditPage : global::Xamarin.Forms.ContentPage
+    public partial class WordEditPage : ContentPage
     {
         public WordEditPage(Word existingWord, int subjectId)
         {
@@ -36,7 +36,7 @@ namespace ZalnoVex
 	        base.OnDisappearing();
         }
             
-        private void OnSetEntryFocus(object sender, System.EventArgs e)
+        private void OnSetEntryFocus(object sender, EventArgs e)
         {
 	        this.viewCellOriginalWord.Focus();
         }

@@ -74,7 +74,7 @@ namespace ZalnoVex
                     message = "Long press an item to edit or delete";
                     break;
             }
-            await Plugin.Snackbar.Service.SnackbarService.ShowSnackbar(message, (System.Drawing.Color)Color.FromRgb(50, 168, 82), (System.Drawing.Color)Color.White, Plugin.Snackbar.SnackbarPosition.Top);
+            await Plugin.Snackbar.Service.SnackbarService.ShowSnackbar(message, Color.FromRgb(50, 168, 82), Color.White, Plugin.Snackbar.SnackbarPosition.Top);
             list.SelectedItem = null;
         }
 

@@ -511,10 +511,9 @@ namespace ZalnoVex
                 // switch OriginalWord with TranslatedWord.
                 foreach (var w in words)
                 {
-                    var z = w.OriginalWord;
-                    var y = w.TranslatedWord;
-                    w.OriginalWord = y;
-                    w.TranslatedWord = z;
+                    var originalWord = w.OriginalWord;
+                    w.OriginalWord = w.TranslatedWord;
+                    w.TranslatedWord = originalWord;
                 }
             }
 
@@ -534,10 +533,9 @@ namespace ZalnoVex
                 // switch OriginalWord with TranslatedWord.
                 foreach (var w in favoriteWords)
                 {
-                    var z = w.OriginalWord;
-                    var y = w.TranslatedWord;
-                    w.OriginalWord = y;
-                    w.TranslatedWord = z;
+                    var originalWord = w.OriginalWord;
+                    w.OriginalWord = w.TranslatedWord;
+                    w.TranslatedWord = originalWord;
                 }
             }
 
