@@ -212,7 +212,7 @@ namespace ZalnoVex
 
         /// <summary>
         /// "German (Austria)" becomes "German". Only the first ")" after each "(" ends a removal,
-        /// so "Croatian (Croatia" keeps its text.
+        /// so a "(" with no ")" after it keeps its text.
         /// </summary>
         public static string GetLanguageNameWithoutCountryForISOLanguageCode(string languageISOCode)
         {

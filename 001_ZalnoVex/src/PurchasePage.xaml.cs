@@ -41,14 +41,14 @@ namespace ZalnoVex
 
         private async void AddExtraPaddingForNotch()
         {
-            var hasNotch = DependencyService.Get<IDeviceAndAppInformation>().HasNotch;
+            var mustAddPadding = DependencyService.Get<IDeviceAndAppInformation>().HasNotch;
 
-            if (hasNotch)
+            if (mustAddPadding)
             {
-                hasNotch = !await DependencyService.Get<IPurchaseDetectionService>().IsFullVersionPurchased();
+                mustAddPadding = !await DependencyService.Get<IPurchaseDetectionService>().IsFullVersionPurchased();
             }
 
-            if (hasNotch)
+            if (mustAddPadding)
             {
                 adView.Margin = new Thickness(0, 0, 0, 20);
             }

@@ -112,13 +112,13 @@ namespace ZalnoVex
 
             foreach (var subject in _originalList)
             {
-                var subjectFromShortBcp47LanguageCode = LanguageISOHelper.GetShortenedLanguageNameForISOLanguageCode(subject.FromLanguageISOCode);
-                var subjectToShortBcp47LanguageCode = LanguageISOHelper.GetShortenedLanguageNameForISOLanguageCode(subject.ToLanguageISOCode);
+                var fromLanguageShortName = LanguageISOHelper.GetShortenedLanguageNameForISOLanguageCode(subject.FromLanguageISOCode);
+                var toLanguageShortName = LanguageISOHelper.GetShortenedLanguageNameForISOLanguageCode(subject.ToLanguageISOCode);
 
                 // Both short names must resolve; a single missing one labels the pair as unknown.
-                if (!string.IsNullOrEmpty(subjectFromShortBcp47LanguageCode) && !string.IsNullOrEmpty(subjectToShortBcp47LanguageCode))
+                if (!string.IsNullOrEmpty(fromLanguageShortName) && !string.IsNullOrEmpty(toLanguageShortName))
                 {
-                    subject.LanguageFromTo = subjectFromShortBcp47LanguageCode + " - " + subjectToShortBcp47LanguageCode;
+                    subject.LanguageFromTo = fromLanguageShortName + " - " + toLanguageShortName;
                 }
                 else
                 {

@@ -363,24 +363,24 @@ namespace ZalnoVex
                 }
                 else
                 {
-                    string toLanguageISOCode = "";
                     string fromLanguageISOCode = "";
+                    string toLanguageISOCode = "";
                     Subject subject = await DatabaseHelper.Instance().GetSubjectById(subjectId);
                     if (subject != null)
                     {
                         if (ListIsReversed)
                         {
-                            toLanguageISOCode = subject.ToLanguageISOCode;
-                            fromLanguageISOCode = subject.FromLanguageISOCode;
+                            fromLanguageISOCode = subject.ToLanguageISOCode;
+                            toLanguageISOCode = subject.FromLanguageISOCode;
                         }
                         else
                         {
-                            toLanguageISOCode = subject.FromLanguageISOCode;
-                            fromLanguageISOCode = subject.ToLanguageISOCode;
+                            fromLanguageISOCode = subject.FromLanguageISOCode;
+                            toLanguageISOCode = subject.ToLanguageISOCode;
                         }
                     }
 
-                    await DependencyService.Get<NavigationService>().GoToPage(new QuestionsPage(FavoriteWords.ToList(), toLanguageISOCode, fromLanguageISOCode));
+                    await DependencyService.Get<NavigationService>().GoToPage(new QuestionsPage(FavoriteWords.ToList(), fromLanguageISOCode, toLanguageISOCode));
                 }
             }
 
@@ -463,24 +463,24 @@ namespace ZalnoVex
                 }
                 else
                 {
-                    string toLanguageISOCode = "";
                     string fromLanguageISOCode = "";
+                    string toLanguageISOCode = "";
                     Subject subject = await DatabaseHelper.Instance().GetSubjectById(subjectId);
                     if (subject != null)
                     {
                         if (ListIsReversed)
                         {
-                            toLanguageISOCode = subject.ToLanguageISOCode;
-                            fromLanguageISOCode = subject.FromLanguageISOCode;
+                            fromLanguageISOCode = subject.ToLanguageISOCode;
+                            toLanguageISOCode = subject.FromLanguageISOCode;
                         }
                         else
                         {
-                            toLanguageISOCode = subject.FromLanguageISOCode;
-                            fromLanguageISOCode = subject.ToLanguageISOCode;
+                            fromLanguageISOCode = subject.FromLanguageISOCode;
+                            toLanguageISOCode = subject.ToLanguageISOCode;
                         }
                     }
 
-                    await DependencyService.Get<NavigationService>().GoToPage(new TypingPage(FavoriteWords.ToList(), toLanguageISOCode, fromLanguageISOCode));
+                    await DependencyService.Get<NavigationService>().GoToPage(new TypingPage(FavoriteWords.ToList(), fromLanguageISOCode, toLanguageISOCode));
                 }
             }
 

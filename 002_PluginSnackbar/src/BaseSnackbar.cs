@@ -370,10 +370,10 @@ namespace Plugin.Snackbar
             // For Bottom, it starts just below the content and rises by its own height. For
             // example, with content 1000 and bar 120 it moves from 1000 to 880. For Top, it starts
             // at -120 and ends at 0.
-            var setInitialPosition = Position == SnackbarPosition.Bottom
+            var initialPosition = Position == SnackbarPosition.Bottom
                 ? _contentView.MeasuredHeight
                 : (-1) * _animationContainer.MeasuredHeight;
-            _animationContainer.SetY(setInitialPosition);
+            _animationContainer.SetY(initialPosition);
             _animationContainer.Visibility = ViewStates.Visible;
 
             var top = Position == SnackbarPosition.Bottom

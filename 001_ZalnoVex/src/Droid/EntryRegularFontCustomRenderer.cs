@@ -5,8 +5,6 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using XamarinEditText = Android.Widget.EditText;
-using GlobalResource = global::Android.Resource;
 
 [assembly: ExportRenderer(typeof(Entry), typeof(ZalnoVex.Droid.EntryRegularFontCustomRenderer))]
 namespace ZalnoVex.Droid
@@ -28,7 +26,7 @@ namespace ZalnoVex.Droid
         {
             base.OnElementChanged(e);
 
-            XamarinEditText editText = Control;
+            EditText editText = Control;
             if (editText == null)
             {
                 return;
@@ -50,7 +48,7 @@ namespace ZalnoVex.Droid
         {
             if (args.HasFocus)
             {
-                XamarinEditText editText = sender as XamarinEditText;
+                EditText editText = sender as EditText;
                 if (editText != null)
                 {
                     // Moves the cursor to the end of the text whenever the field gains focus.

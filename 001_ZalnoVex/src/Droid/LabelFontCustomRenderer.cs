@@ -58,7 +58,7 @@ namespace ZalnoVex.Droid
     /// </summary>
     public class LabelItalicFontCustomRenderer : LabelRenderer
     {
-        private Typeface _typeFaceThin = Typeface.CreateFromAsset(global::Android.App.Application.Context.Assets, "Roboto-Italic.ttf");
+        private Typeface _typeFaceItalic = Typeface.CreateFromAsset(global::Android.App.Application.Context.Assets, "Roboto-Italic.ttf");
 
         public LabelItalicFontCustomRenderer(Context context) : base(context)
         {
@@ -70,12 +70,12 @@ namespace ZalnoVex.Droid
 
             try
             {
-                if (_typeFaceThin == null)
+                if (_typeFaceItalic == null)
                 {
-                    _typeFaceThin = Typeface.CreateFromAsset(global::Android.App.Application.Context.Assets, "Roboto-Italic.ttf");
+                    _typeFaceItalic = Typeface.CreateFromAsset(global::Android.App.Application.Context.Assets, "Roboto-Italic.ttf");
                 }
 
-                Control?.SetTypeface(_typeFaceThin, TypefaceStyle.Normal);
+                Control?.SetTypeface(_typeFaceItalic, TypefaceStyle.Normal);
             }
             catch (Exception ex)
             {
